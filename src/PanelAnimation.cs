@@ -24,6 +24,8 @@ public class PanelAnimation : MonoBehaviour
 
     public IEnumerator AnimatePanel()
     {
+        // Set at once, so that Update starts only one animation.
+        isAnimating = true;
         float startTime = Time.time;
         // Starts from the current rect height; SmoothStep eases both ends of the change.
         float startHeight = panel.rect.height;
@@ -40,9 +42,6 @@ public class PanelAnimation : MonoBehaviour
         panel.sizeDelta = new Vector2(panel.sizeDelta.x, targetHeight);
         panel.gameObject.SetActive(false);
 
-        // Set only after the resize finishes, so Update starts a fresh coroutine every frame while
-        // the panel is active; they all run to completion.
-        isAnimating = true;
         yield return new WaitForSeconds(0.2f);
         FinalPanel.SetActive(true);
         Final.GetComponent<UIWinning>().isPaused = true;

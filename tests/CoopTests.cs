@@ -158,17 +158,17 @@ public class CoopTests
     [Fact]
     public void EndPanelGrowsHidesThenShowsTheFinalPanelAndStopsTheTimer()
     {
-        var game = new Game(1).Do("W", "W", "RightArrow", "RightArrow");
+        var game = new Game(1).Do("W", "W", "RightArrow");
+        game.Press(KeyCode.RightArrow, 33);
         var panel = (RectTransform)game.Find("Panel").transform;
-        Assert.InRange(panel.sizeDelta.y, 0.1f, 299f);
-        game.Do("wait 0.1");
+        Assert.InRange(panel.sizeDelta.y, 100f, 200f);
+        game.Do("wait 0.6");
         Assert.False(panel.gameObject.activeSelf);
         Assert.Null(game.Line("Retry2"));
+        Assert.Equal(300f, panel.sizeDelta.y);
         game.Do("wait 0.2");
         Assert.NotNull(game.Line("Retry2"));
         Assert.True(game.Find("Timer").GetComponent<UIWinning>().isPaused);
-        game.Do("wait 1");
-        Assert.Equal(300f, panel.sizeDelta.y);
     }
 
     [Fact]

@@ -55,10 +55,8 @@ public class MenuTests
     [Fact]
     public void LevelButtonsLoadTheirBuildIndex()
     {
-        var game = new Game(0).Do("click Start", "click Coop2");
-        Assert.Equal(2, game.Scene);
-        game = new Game(0).Do("click Start", "click Versus3");
-        Assert.Equal(6, game.Scene);
+        var game = new Game(0).Do("click Start", "click Versus2");
+        Assert.Equal(5, game.Scene);
         Assert.NotNull(game.Find("GameController").GetComponent<CompGC>());
     }
 

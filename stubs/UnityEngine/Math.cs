@@ -42,7 +42,7 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float width, height;
+        public float height;
     }
 
     public struct Color

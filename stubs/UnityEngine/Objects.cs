@@ -115,7 +115,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Rect rect => new Rect { width = sizeDelta.x, height = sizeDelta.y };
+        public Rect rect => new Rect { height = sizeDelta.y };
     }
 
     public class Material
@@ -134,7 +134,7 @@ namespace UnityEngine
         public Vector3 size = new Vector3(1, 1, 1);
     }
 
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Impulse }
 
     /// <summary>No gravity: MovePosition sets the position, AddForce only records a velocity.</summary>
     public class Rigidbody : Component
