@@ -86,7 +86,7 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(routine);
 
         /// <summary>Calls the named method of this script after the delay, in scaled time.</summary>
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
