@@ -40,6 +40,8 @@ public class UIController : MonoBehaviour
     void Start()
     {
         backgroundMusic = musicObject.GetComponent<AudioSource>();
+        // The level starts unpaused, also when it was left or reloaded while paused.
+        Time.timeScale = 1f;
         // soundEffect and audioSource are the same source.
         soundEffect = audioSource;
 
