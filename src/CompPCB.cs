@@ -49,6 +49,8 @@ public class CompPCB : MonoBehaviour
     {
         PlaySound(warnningSound);
         imageError.enabled = true;//显示图片
+        // A refused step starts the rest delay too, so a held key warns once per restTime.
+        restTimer = 0;
         // Each warning schedules its own hide, so a second warning within one second can be hidden
         // early by the first call.
         Invoke("HideImage", 1f);//1秒后隐藏图片
@@ -235,9 +237,8 @@ public class CompPCB : MonoBehaviour
         }
         float hor = Input.GetAxisRaw("Horizontal");
         float ver = Input.GetAxisRaw("Vertical");
-        // A rightward horizontal input cancels vertical, but leftward does not, so some diagonals
-        // keep both axes.
-        if (hor > 0)
+        // Any horizontal input cancels vertical, so a step never goes diagonally.
+        if (hor != 0f)
         {
             ver = 0f;
         }
@@ -262,9 +263,9 @@ public class CompPCB : MonoBehaviour
                         Vector3 checkhight = hit2.transform.position;
                         Debug.Log(checkhight);
                         RaycastHit hit3;
-                        // The fallback direction is fixed per key (left, right, back, forward)
-                        // regardless of board rotation.
-                        if (Physics.Raycast(checkhight, Vector3.left, out hit3))
+                        // The fallback ray takes the step's direction and reaches only the next
+                        // block, regardless of board rotation.
+                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -280,7 +281,7 @@ public class CompPCB : MonoBehaviour
                     }
                 }
             }
-            if (Input.GetKey(KeyCode.DownArrow))//前左
+            else if (Input.GetKey(KeyCode.DownArrow))//前左
             {
                 RaycastHit hit;
                 // 检查前方物体或者墙体（假设碰到墙体有"Boundary"标签）
@@ -296,7 +297,7 @@ public class CompPCB : MonoBehaviour
                         Vector3 checkhight = hit2.transform.position;
                         Debug.Log(checkhight);
                         RaycastHit hit3;
-                        if (Physics.Raycast(checkhight, Vector3.right, out hit3))
+                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -312,7 +313,7 @@ public class CompPCB : MonoBehaviour
                     }
                 }
             }
-            if (Input.GetKey(KeyCode.LeftArrow))//前右
+            else if (Input.GetKey(KeyCode.LeftArrow))//前右
             {
                 RaycastHit hit;
                 // 检查前方物体或者墙体（假设碰到墙体有"Boundary"标签）
@@ -328,7 +329,7 @@ public class CompPCB : MonoBehaviour
                         Vector3 checkhight = hit2.transform.position;
                         Debug.Log(checkhight);
                         RaycastHit hit3;
-                        if (Physics.Raycast(checkhight, Vector3.back, out hit3))
+                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -344,7 +345,7 @@ public class CompPCB : MonoBehaviour
                     }
                 }
             }
-            if (Input.GetKey(KeyCode.RightArrow))//后右
+            else if (Input.GetKey(KeyCode.RightArrow))//后右
             {
                 RaycastHit hit;
                 // 检查前方物体或者墙体（假设碰到墙体有"Boundary"标签）
@@ -360,7 +361,7 @@ public class CompPCB : MonoBehaviour
                         Vector3 checkhight = hit2.transform.position;
                         Debug.Log(checkhight);
                         RaycastHit hit3;
-                        if (Physics.Raycast(checkhight, Vector3.forward, out hit3))
+                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {

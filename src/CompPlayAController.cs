@@ -82,6 +82,8 @@ public class CompPlayAController : MonoBehaviour
     {
         PlaySound(warnningSound);
         imageError.enabled = true;
+        // A refused step starts the rest delay too, so a held key warns once per restTime.
+        restTimer = 0f;
         // Hides the warning image after one second; repeated warnings queue separate hides, so an
         // earlier one can hide the image early.
         Invoke("HideImageError", 1f);
@@ -187,8 +189,7 @@ public class CompPlayAController : MonoBehaviour
 
         restTimer += Time.deltaTime;
 
-        // Movement input is ignored until restTime (0.5 s) passes since the last accepted step;
-        // blocked moves do not reset the timer.
+        // Movement input is ignored until restTime (0.5 s) passes since the last step or warning.
         if (restTimer < restTime)
         {
             return;
@@ -197,20 +198,16 @@ public class CompPlayAController : MonoBehaviour
         float horizontal = Input.GetAxisRaw("Horizontal");
         float vertical = Input.GetAxisRaw("Vertical");
 
-        // Right input cancels vertical input so a diagonal press becomes a pure rightward step;
-        // left plus vertical is not cancelled.
-        if (horizontal > 0)
+        // Horizontal input cancels vertical input so a diagonal press becomes a pure sideways step.
+        if (horizontal != 0)
         {
             vertical = 0;
         }
 
-        // Counters change on every key-held check even when the move is blocked, so they can drift
-        // from the real position.
         if (horizontal != 0 || vertical != 0)
         {
             if (Input.GetKey(KeyCode.W))
             {
-                y += 1;
                 RaycastHit hit;
                 // The step direction maps Vertical onto -x and Horizontal onto +z; the ray checks
                 // one tile ahead for anything in the way.
@@ -226,9 +223,8 @@ public class CompPlayAController : MonoBehaviour
 
 
 
-            if (Input.GetKey(KeyCode.S))
+            else if (Input.GetKey(KeyCode.S))
             {
-                y -= 1;
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, new Vector3(-vertical, 0f, horizontal), out hit, 1.0f))
                 {
@@ -241,10 +237,8 @@ public class CompPlayAController : MonoBehaviour
 
             }
 
-            if (Input.GetKey(KeyCode.A))
+            else if (Input.GetKey(KeyCode.A))
             {
-                x -= 1;
-
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, new Vector3(-vertical, 0f, horizontal), out hit, 1.0f))
                 {
@@ -257,9 +251,8 @@ public class CompPlayAController : MonoBehaviour
             }
 
 
-            if (Input.GetKey(KeyCode.D))
+            else if (Input.GetKey(KeyCode.D))
             {
-                x += 1;
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, new Vector3(-vertical, 0f, horizontal), out hit, 1.0f))
                 {
@@ -292,6 +285,9 @@ public class CompPlayAController : MonoBehaviour
                 // Advances the target by one tile; the actual motion happens over following frames
                 // in the easing above.
                 targetPos += new Vector3(-vertical, 0, horizontal);
+                // The counters follow the step: x with world z, y with world x.
+                x += horizontal;
+                y -= vertical;
                 PlaySound(walkSound);
                 restTimer = 0f;
             }

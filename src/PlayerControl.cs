@@ -52,6 +52,8 @@ public class PlayerControl : MonoBehaviour
     {
         PlaySound(warnningSound);
         imageError.enabled = true;
+        // A refused step starts the rest delay too, so a held key warns once per restTime.
+        restTimer = 0f;
         Invoke("HideImage", 1f);
     }
 
@@ -163,7 +165,8 @@ public class PlayerControl : MonoBehaviour
         float horizontal = Input.GetAxisRaw("Horizontal");
         float vertical = Input.GetAxisRaw("Vertical");
 
-        if (horizontal > 0)
+        // Any horizontal input clears the vertical, so a step never goes diagonally.
+        if (horizontal != 0)
         {
             vertical = 0;
         }
@@ -173,7 +176,6 @@ public class PlayerControl : MonoBehaviour
         {
             if (Input.GetKey(KeyCode.UpArrow))
             {
-                this.y += 1;
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, new Vector3(-vertical, 0f, horizontal), out hit, 1.0f))
                 {
@@ -182,7 +184,8 @@ public class PlayerControl : MonoBehaviour
                 else
                 {
                     // When nothing is directly ahead, the tile under the player is found and a
-                    // second ray from its centre checks the next tile in that direction.
+                    // second ray from its centre checks the next tile in that direction, and only
+                    // that one.
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
@@ -191,7 +194,7 @@ public class PlayerControl : MonoBehaviour
                         RaycastHit hit3;
                         // Up casts toward -x, matching the -vertical step mapping for a positive
                         // vertical input.
-                        if (Physics.Raycast(originPositon, Vector3.left, out hit3))
+                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             // Exact colour compare; only tiles currently painted pure black pass,
                             // so a tile tinted red by Player A is refused.
@@ -210,9 +213,8 @@ public class PlayerControl : MonoBehaviour
             }
 
 
-            if (Input.GetKey(KeyCode.DownArrow))
+            else if (Input.GetKey(KeyCode.DownArrow))
             {
-                this.y -= 1;
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, new Vector3(-vertical, 0f, horizontal), out hit, 1.0f))
                 {
@@ -227,7 +229,7 @@ public class PlayerControl : MonoBehaviour
                         Debug.Log(originPositon);
                         RaycastHit hit3;
                         // Down casts toward +x, the reverse of up.
-                        if (Physics.Raycast(originPositon, Vector3.right, out hit3))
+                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -243,10 +245,8 @@ public class PlayerControl : MonoBehaviour
                 }
             }
 
-            if (Input.GetKey(KeyCode.LeftArrow))
+            else if (Input.GetKey(KeyCode.LeftArrow))
             {
-                x -= 1;
-
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, new Vector3(-vertical, 0f, horizontal), out hit, 1.0f))
                 {
@@ -260,9 +260,8 @@ public class PlayerControl : MonoBehaviour
                         Vector3 originPositon = hit2.transform.position;
                         Debug.Log(originPositon);
                         RaycastHit hit3;
-                        // Left casts toward -z. A left press that also holds vertical input steps
-                        // diagonally, while this check looks only along -z.
-                        if (Physics.Raycast(originPositon, Vector3.back, out hit3))
+                        // Left casts toward -z.
+                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -278,9 +277,8 @@ public class PlayerControl : MonoBehaviour
                 }
             }
 
-            if (Input.GetKey(KeyCode.RightArrow))
+            else if (Input.GetKey(KeyCode.RightArrow))
             {
-                x += 1;
                 RaycastHit hit;
                 if (Physics.Raycast(transform.position, new Vector3(-vertical, 0f, horizontal), out hit, 1.0f))
                 {
@@ -296,7 +294,7 @@ public class PlayerControl : MonoBehaviour
                         RaycastHit hit3;
                         // Right casts toward +z; vertical input is already zeroed for rightward
                         // presses.
-                        if (Physics.Raycast(originPositon, Vector3.forward, out hit3))
+                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -347,12 +345,14 @@ public class PlayerControl : MonoBehaviour
                     return;
                 }
                 targetPos += new Vector3(-vertical, 0, horizontal);
+                // The readout follows the step: x with world z, y with world x.
+                x += horizontal;
+                this.y -= vertical;
 
                 // 移动音效
                 PlaySound(walkSound);
 
-                // Only a successful step restarts the rest delay; warnings leave input live on the
-                // next frame.
+                // The step restarts the rest delay, as a warning does.
                 restTimer = 0f;
             }
         }

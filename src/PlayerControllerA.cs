@@ -69,6 +69,8 @@ public class PlayerControllerA : MonoBehaviour
     {
         PlaySound(warnningSound);
         imageError.enabled = true;
+        // A refused step starts the rest delay too, so a held key warns once per restTime.
+        restTimer = 0f;
         // The method is invoked by name, so renaming HideImageError breaks this. Each warning
         // schedules its own hide one second later.
         Invoke("HideImageError", 1f);
@@ -181,10 +183,11 @@ public class PlayerControllerA : MonoBehaviour
         //1.1 解决两个输入不同时存在的情况
         if (h > 0)
         {
-            // A positive axis clears the other. When both are negative, neither is cleared.
+            // A positive horizontal axis clears the vertical, and any vertical input clears a
+            // negative horizontal, so a step never goes diagonally.
             v = 0f;
         }
-        if (v > 0)
+        if (v != 0)
         {
             h = 0f;
         }
@@ -194,7 +197,6 @@ public class PlayerControllerA : MonoBehaviour
             //2.1 向前出发
             if (Input.GetKey(KeyCode.W))
             {
-                y += 1;
                 RaycastHit hitGo;
                 // Vertical input maps to -x and horizontal input to +z. The 1-unit ray checks only
                 // the adjacent cell.
@@ -208,9 +210,8 @@ public class PlayerControllerA : MonoBehaviour
                 }
             }
             //2.2 向后出发
-            if (Input.GetKey(KeyCode.S))
+            else if (Input.GetKey(KeyCode.S))
             {
-                y -= 1;
                 RaycastHit hitBack;
                 if (Physics.Raycast(transform.position, new Vector3(-v, 0, h), out hitBack, 1f))
                 {
@@ -223,9 +224,8 @@ public class PlayerControllerA : MonoBehaviour
                 }
             }
             //2.3 往左出发
-            if (Input.GetKey(KeyCode.A))
+            else if (Input.GetKey(KeyCode.A))
             {
-                x -= 1;
                 RaycastHit hitLeft;
                 if (Physics.Raycast(transform.position, new Vector3(-v, 0, h), out hitLeft, 1f))
                 {
@@ -237,9 +237,8 @@ public class PlayerControllerA : MonoBehaviour
                 }
             }
             //2.4 往右出发
-            if (Input.GetKey(KeyCode.D))
+            else if (Input.GetKey(KeyCode.D))
             {
-                x += 1;
                 RaycastHit hitRight;
                 if (Physics.Raycast(transform.position, new Vector3(-v, 0, h), out hitRight, 1f))
                 {
@@ -269,6 +268,9 @@ public class PlayerControllerA : MonoBehaviour
         {
             // The target moves exactly one cell, and resetting restTimer starts the cooldown.
             targetPos += new Vector3(-v, 0, h);
+            // The readout follows the step: x with world z, y with world x.
+            x += h;
+            y -= v;
             PlaySound(walkSound);
             restTimer = 0f;
         }

@@ -8,7 +8,7 @@ public class CoopTests
     {
         var game = new Game(1).Do("W");
         Assert.Equal("Squid: at (1.5, 0.0, -2.5)", game.Line("Squid"));
-        Assert.Equal("Squid Position: text \"X: -2.5\\n Y: 3.5\"", game.Line("Squid Position"));
+        Assert.Equal("Squid Position: text \"X: -2.5\\n Y: 1.5\"", game.Line("Squid Position"));
         Assert.Contains("sound: Squid walk", game.Said());
         game.Do("S");
         game.Said();
@@ -29,12 +29,8 @@ public class CoopTests
         Assert.Equal("Squid: at (3.5, 0.0, -2.5)", game.Line("Squid"));
         game.Press(KeyCode.W, 60);
         Assert.Equal("Squid: at (2.5, 0.0, -2.5)", game.Line("Squid"));
-        Input.HoldKey(KeyCode.W);
-        game.Press(KeyCode.D, 0);
-        Input.ReleaseKey(KeyCode.W);
-        game.Session.Frames(60);
-        Assert.StartsWith("Squid: at (2.5, 0.0, ", game.Line("Squid"));
-        Assert.DoesNotContain("(2.5, 0.0, -2.5)", game.Line("Squid"));
+        game.Press(KeyCode.W, KeyCode.D, 60);
+        Assert.Equal("Squid: at (2.5, 0.0, -1.5)", game.Line("Squid"));
     }
 
     [Fact]
@@ -75,6 +71,19 @@ public class CoopTests
         Assert.Equal("LittleGhost_LP: at (1.5, 0.0, 2.5)", game.Line("LittleGhost_LP"));
         Assert.Equal("LittleGhost_LP Position: text \"X: 2.5\\n Z: 1.5\"", game.Line("LittleGhost_LP Position"));
         Assert.Contains("sound: LittleGhost_LP walk", game.Said());
+        game.Do("UpArrow");
+        Assert.Equal("LittleGhost_LP Position: text \"X: 2.5\\n Z: 1.5\"", game.Line("LittleGhost_LP Position"));
+    }
+
+    [Fact]
+    public void PlayerBChecksOnlyTheNextTileInOneDirection()
+    {
+        var game = new Game(1).Do("RightArrow");
+        game.Tile(2.5f, 2.5f).SetActive(false);
+        game.Do("DownArrow");
+        Assert.Equal("LittleGhost_LP: at (1.5, 0.0, 2.5)", game.Line("LittleGhost_LP"));
+        game.Press(KeyCode.UpArrow, KeyCode.LeftArrow, 60);
+        Assert.Equal("LittleGhost_LP: at (1.5, 0.0, 1.5)", game.Line("LittleGhost_LP"));
     }
 
     [Theory]
@@ -223,10 +232,10 @@ public class CoopTests
     [InlineData("Retry", 2, false)]
     public void MenuButtonsLeaveOrReloadTheLevel(string button, int scene, bool levelPanel)
     {
-        var game = new Game(2).Do("W", "click " + button);
+        var game = new Game(2).Do("W", "click Stop", "click " + button);
         Assert.Equal(scene, game.Scene);
         Assert.Equal(levelPanel, game.Line("Coop1") != null);
-        if (scene == 2) Assert.Equal("Squid: at (2.5, 0.0, -2.5)", game.Line("Squid"));
+        if (scene == 2) Assert.Equal("Squid: at (1.5, 0.0, -2.5)", game.Do("W").Line("Squid"));
     }
 
     [Fact]

@@ -32,6 +32,15 @@ public sealed class Game
         Session.Frames(frames);
     }
 
+    /// <summary>Holds two keys together for one frame, then runs the given number of frames.</summary>
+    public void Press(KeyCode first, KeyCode second, int frames)
+    {
+        Input.HoldKey(first);
+        Press(second, 0);
+        Input.ReleaseKey(first);
+        Session.Frames(frames);
+    }
+
     /// <summary>The sound and log lines printed since the scene opened or the last call.</summary>
     public string Said()
     {

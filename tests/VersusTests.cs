@@ -17,6 +17,19 @@ public class VersusTests
     }
 
     [Fact]
+    public void PlayerAWarnsOnceForAHeldKeyAndStepsOnceForTwoKeys()
+    {
+        var game = new Game(4);
+        Input.HoldKey(KeyCode.A);
+        game.Session.Frames(20);
+        Input.ReleaseKey(KeyCode.A);
+        Assert.Equal("log: 行走方向有障碍物\nsound: Squid warnning\n", game.Said());
+        game.Do("wait 0.5");
+        game.Press(KeyCode.W, KeyCode.D, 60);
+        Assert.Equal("Squid: at (2.5, 0.0, -1.5)", game.Line("Squid"));
+    }
+
+    [Fact]
     public void PlayerBSwitchRaisesTheMirrorTileForFiveSeconds()
     {
         var game = new Game(5).Do("DownArrow");
