@@ -199,8 +199,6 @@ public class CompPCB : MonoBehaviour
             }
             if (hit.transform.GetComponent<Renderer>().material.color == Color.black || hit.transform.CompareTag("Finish"))
             {
-                // ver and hor are passed in swapped order, so MoveAndPlaySound receives them as
-                // hor and ver respectively.
                 MoveAndPlaySound(ver, hor, hit.transform.position.y);
             }
             else
@@ -210,7 +208,7 @@ public class CompPCB : MonoBehaviour
 
             }
         }
-        void MoveAndPlaySound(float hor,float ver, float y)
+        void MoveAndPlaySound(float ver,float hor, float y)
         {
             // Targets higher than -0.5 are too high to step onto, even if black.
             if (y > -0.5f)
@@ -221,7 +219,7 @@ public class CompPCB : MonoBehaviour
             }                    
             // The step is applied to the logical target, not the body; the body catches up over
             // following frames.
-            targetPos += new Vector3(-hor, 0f, ver); // 平滑移动
+            targetPos += new Vector3(-ver, 0f, hor); // 平滑移动
             PlaySound(walkSound); // 播放行走音效
             // Resetting the timer locks input for restTime (0.5 s) so one key press makes one grid
             // step.
