@@ -41,12 +41,12 @@ public class CompGC : MonoBehaviour
             // lower, marking it obscured and black.
             if (block.transform.position.y >= -1.0f)
             {
-                Vector3 checkhight = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z+1);
+                Vector3 targetBlockPosition = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z+1);
                 foreach (GameObject block2 in blocks)
                 {
                     // Positions are compared with exact float equality, so blocks must sit on
                     // exact grid values or they never match.
-                    if (block2.transform.position.z == checkhight.z && block2.transform.position.x == checkhight.x && block2.transform.position.y < block.transform.position.y)
+                    if (block2.transform.position.z == targetBlockPosition.z && block2.transform.position.x == targetBlockPosition.x && block2.transform.position.y < block.transform.position.y)
                     {
                         //如果车下方（对应平面块）的高出该车所属方块[遮挡了该平面块]
                         Block Checker2 = block2.GetComponent<Block>();
@@ -64,10 +64,10 @@ public class CompGC : MonoBehaviour
                 // matters because this runs after the shadow pass of the same block.
                 if (block.GetComponent<Renderer>().material.color == Color.black)
                 {
-                    Vector3 checkhight2 = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z - 1);
+                    Vector3 previousBlockPosition = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z - 1);
                     foreach (GameObject block3 in blocks)
                     {
-                        if (block3.transform.position.x == checkhight2.x && block3.transform.position.z == checkhight2.z && block3.transform.position.y < block.transform.position.y)
+                        if (block3.transform.position.x == previousBlockPosition.x && block3.transform.position.z == previousBlockPosition.z && block3.transform.position.y < block.transform.position.y)
                         {
                             block.GetComponent<Renderer>().material.color = Color.white;
 
@@ -80,10 +80,10 @@ public class CompGC : MonoBehaviour
             // z+1 with the same height.
             if (block.transform.position.y == -1.0f)
             {
-                Vector3 checkhight = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z + 1);
+                Vector3 targetBlockPosition = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z + 1);
                 foreach (GameObject block2 in blocks)
                 {
-                    if (block2.transform.position == checkhight)
+                    if (block2.transform.position == targetBlockPosition)
                     {
                         Block Checker2 = block2.GetComponent<Block>();
                         Checker2.hasObscured = false;

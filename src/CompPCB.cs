@@ -58,10 +58,10 @@ public class CompPCB : MonoBehaviour
     /// <summary>
     /// Restores the raised block to the height it had before, five seconds after the trigger.
     /// </summary>
-    IEnumerator RecoverBlock(GameObject block, float currentY)
+    IEnumerator RecoverBlock(GameObject block, float originalY)
     {
         yield return new WaitForSeconds(5);
-        block.transform.position = new Vector3(block.transform.position.x, currentY, block.transform.position.z);
+        block.transform.position = new Vector3(block.transform.position.x, originalY, block.transform.position.z);
     }
     void HideImage()
     {
@@ -108,10 +108,10 @@ public class CompPCB : MonoBehaviour
                 StartCoroutine(LowerBlock(collision.gameObject));
 
                 //触发机关
-                Vector3 checkhight = new Vector3(collision.transform.position.x, collision.transform.position.y, -collision.transform.position.z);
+                Vector3 targetBlockPosition = new Vector3(collision.transform.position.x, collision.transform.position.y, -collision.transform.position.z);
                 foreach (GameObject block2 in gameController.blocks)
                 {
-                    if (block2.transform.position.x == checkhight.x && block2.transform.position.z == checkhight.z)
+                    if (block2.transform.position.x == targetBlockPosition.x && block2.transform.position.z == targetBlockPosition.z)
                     {
                         //如果车下方（对应平面块）的高出该车所属方块[遮挡了该平面块]
                         Block Checker2 = block2.GetComponent<Block>();
@@ -121,10 +121,10 @@ public class CompPCB : MonoBehaviour
                         {
                           
 
-                            float currentY = block2.transform.position.y;
+                            float originalY = block2.transform.position.y;
                             block2.transform.position = new Vector3(block2.transform.position.x, 0.5f, block2.transform.position.z);
                             Checker.hasRisen = true;
-                            StartCoroutine((RecoverBlock(block2, currentY)));
+                            StartCoroutine((RecoverBlock(block2, originalY)));
                             // hasRisen is cleared again in the same call, so it never blocks a
                             // later trigger.
                             Checker.hasRisen = false;
@@ -258,12 +258,12 @@ public class CompPCB : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 checkhight = hit2.transform.position;
-                        Debug.Log(checkhight);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
                         // The fallback ray takes the step's direction and reaches only the next
                         // block, regardless of board rotation.
-                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
+                        if (Physics.Raycast(originPosition, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -292,10 +292,10 @@ public class CompPCB : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 checkhight = hit2.transform.position;
-                        Debug.Log(checkhight);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
-                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
+                        if (Physics.Raycast(originPosition, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -324,10 +324,10 @@ public class CompPCB : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 checkhight = hit2.transform.position;
-                        Debug.Log(checkhight);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
-                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
+                        if (Physics.Raycast(originPosition, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -356,10 +356,10 @@ public class CompPCB : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 checkhight = hit2.transform.position;
-                        Debug.Log(checkhight);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
-                        if (Physics.Raycast(checkhight, new Vector3(-ver, 0, hor), out hit3, 1f))
+                        if (Physics.Raycast(originPosition, new Vector3(-ver, 0, hor), out hit3, 1f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {

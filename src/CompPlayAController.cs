@@ -71,10 +71,10 @@ public class CompPlayAController : MonoBehaviour
     /// <summary>
     /// Restores a block to the height captured before it was moved, after a fixed five-second wait.
     /// </summary>
-    private IEnumerator RecoverBlock(GameObject block, float currentY)
+    private IEnumerator RecoverBlock(GameObject block, float originalY)
     {
         yield return new WaitForSeconds(5f); // 5 seconds delay
-        block.transform.position = new Vector3(block.transform.position.x,currentY, block.transform.position.z);
+        block.transform.position = new Vector3(block.transform.position.x,originalY, block.transform.position.z);
     }
 
 

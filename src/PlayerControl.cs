@@ -189,12 +189,12 @@ public class PlayerControl : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 originPositon = hit2.transform.position;
-                        Debug.Log(originPositon);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
                         // Up casts toward -x, matching the -vertical step mapping for a positive
                         // vertical input.
-                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
+                        if (Physics.Raycast(originPosition, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             // Exact colour compare; only tiles currently painted pure black pass,
                             // so a tile tinted red by Player A is refused.
@@ -225,11 +225,11 @@ public class PlayerControl : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 originPositon = hit2.transform.position;
-                        Debug.Log(originPositon);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
                         // Down casts toward +x, the reverse of up.
-                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
+                        if (Physics.Raycast(originPosition, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -257,11 +257,11 @@ public class PlayerControl : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 originPositon = hit2.transform.position;
-                        Debug.Log(originPositon);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
                         // Left casts toward -z.
-                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
+                        if (Physics.Raycast(originPosition, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
@@ -289,12 +289,12 @@ public class PlayerControl : MonoBehaviour
                     RaycastHit hit2;
                     if (Physics.Raycast(transform.position, Vector3.down, out hit2))
                     {
-                        Vector3 originPositon = hit2.transform.position;
-                        Debug.Log(originPositon);
+                        Vector3 originPosition = hit2.transform.position;
+                        Debug.Log(originPosition);
                         RaycastHit hit3;
                         // Right casts toward +z; vertical input is already zeroed for rightward
                         // presses.
-                        if (Physics.Raycast(originPositon, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
+                        if (Physics.Raycast(originPosition, new Vector3(-vertical, 0f, horizontal), out hit3, 1.0f))
                         {
                             if (hit3.transform.GetComponent<Renderer>().material.color == Color.black)
                             {
