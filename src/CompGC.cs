@@ -36,7 +36,6 @@ public class CompGC : MonoBehaviour
     {
         foreach (GameObject block in blocks)
         {
-            Block Checker = block.GetComponent<Block>();
             // Blocks at y -1 or higher cast a shadow onto the block one step toward +z that sits
             // lower, marking it obscured and black.
             if (block.transform.position.y >= -1.0f)

@@ -124,7 +124,7 @@ public class CompPCB : MonoBehaviour
                             float originalY = block2.transform.position.y;
                             block2.transform.position = new Vector3(block2.transform.position.x, 0.5f, block2.transform.position.z);
                             Checker.hasRisen = true;
-                            StartCoroutine((RecoverBlock(block2, originalY)));
+                            StartCoroutine(RecoverBlock(block2, originalY));
                             // hasRisen is cleared again in the same call, so it never blocks a
                             // later trigger.
                             Checker.hasRisen = false;

@@ -33,7 +33,6 @@ public class GameController : MonoBehaviour
     {
         foreach (GameObject block in blocks)
         {
-            Block blocker = block.GetComponent<Block>();
             // A block at or above -1 hides the block one step further in +z when that block sits
             // lower, marking it obscured and painting it black unless a player stands on it.
             if (block.transform.position.y >= -1f)
@@ -100,7 +99,6 @@ public class GameController : MonoBehaviour
                         GameObject block = hit.transform.gameObject;
                         if (block != null)
                         {
-                            Block gameBlock = block.GetComponent<Block>();
                             if (block.CompareTag("Block"))
                             {
                                 block.GetComponent<Renderer>().material.color = Color.red;

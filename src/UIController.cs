@@ -61,8 +61,6 @@ public class UIController : MonoBehaviour
         optionPanel.SetActive(false);
         continueButton.gameObject.SetActive(false);
         pauseText.enabled = false;
-
-        UIWinning uiw = FindObjectOfType<UIWinning>();
    
     }
     void NextLevel()
