@@ -41,20 +41,20 @@ public class CompGC : MonoBehaviour
             if (block.transform.position.y >= -1.0f)
             {
                 Vector3 targetBlockPosition = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z+1);
-                foreach (GameObject block2 in blocks)
+                foreach (GameObject otherBlock in blocks)
                 {
                     // Positions are compared with exact float equality, so blocks must sit on
                     // exact grid values or they never match.
-                    if (block2.transform.position.z == targetBlockPosition.z && block2.transform.position.x == targetBlockPosition.x && block2.transform.position.y < block.transform.position.y)
+                    if (otherBlock.transform.position.z == targetBlockPosition.z && otherBlock.transform.position.x == targetBlockPosition.x && otherBlock.transform.position.y < block.transform.position.y)
                     {
                         //如果车下方（对应平面块）的高出该车所属方块[遮挡了该平面块]
-                        Block Checker2 = block2.GetComponent<Block>();
-                        Checker2.hasObscured = true;
+                        Block gameBlock = otherBlock.GetComponent<Block>();
+                        gameBlock.hasObscured = true;
                         // Blocks a player is standing on have canChange false, so the player's red
                         // or blue mark is not overwritten by shadowing.
-                        if (Checker2.canChange)
+                        if (gameBlock.canChange)
                         {
-                            block2.GetComponent<Renderer>().material.color = Color.black;
+                            otherBlock.GetComponent<Renderer>().material.color = Color.black;
                                  
                         }
                     }
@@ -64,9 +64,9 @@ public class CompGC : MonoBehaviour
                 if (block.GetComponent<Renderer>().material.color == Color.black)
                 {
                     Vector3 previousBlockPosition = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z - 1);
-                    foreach (GameObject block3 in blocks)
+                    foreach (GameObject previousBlock in blocks)
                     {
-                        if (block3.transform.position.x == previousBlockPosition.x && block3.transform.position.z == previousBlockPosition.z && block3.transform.position.y < block.transform.position.y)
+                        if (previousBlock.transform.position.x == previousBlockPosition.x && previousBlock.transform.position.z == previousBlockPosition.z && previousBlock.transform.position.y < block.transform.position.y)
                         {
                             block.GetComponent<Renderer>().material.color = Color.white;
 
@@ -80,15 +80,15 @@ public class CompGC : MonoBehaviour
             if (block.transform.position.y == -1.0f)
             {
                 Vector3 targetBlockPosition = new Vector3(block.transform.position.x, block.transform.position.y, block.transform.position.z + 1);
-                foreach (GameObject block2 in blocks)
+                foreach (GameObject otherBlock in blocks)
                 {
-                    if (block2.transform.position == targetBlockPosition)
+                    if (otherBlock.transform.position == targetBlockPosition)
                     {
-                        Block Checker2 = block2.GetComponent<Block>();
-                        Checker2.hasObscured = false;
-                        if (Checker2.canChange)
+                        Block gameBlock = otherBlock.GetComponent<Block>();
+                        gameBlock.hasObscured = false;
+                        if (gameBlock.canChange)
                         {
-                            block2.GetComponent<Renderer>().material.color = Color.white;
+                            otherBlock.GetComponent<Renderer>().material.color = Color.white;
                         }
 
                     }

@@ -98,8 +98,8 @@ public class CompPCB : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Block"))
         {
-            Block Checker = collision.gameObject.GetComponent<Block>();
-            Checker.canChange = false;
+            Block block = collision.gameObject.GetComponent<Block>();
+            block.canChange = false;
 
             // Only blocks at exactly y -0.5 act as switches; once lowered they no longer match, so
             // each switch fires on the first landing.
@@ -109,25 +109,25 @@ public class CompPCB : MonoBehaviour
 
                 //触发机关
                 Vector3 targetBlockPosition = new Vector3(collision.transform.position.x, collision.transform.position.y, -collision.transform.position.z);
-                foreach (GameObject block2 in gameController.blocks)
+                foreach (GameObject otherBlock in gameController.blocks)
                 {
-                    if (block2.transform.position.x == targetBlockPosition.x && block2.transform.position.z == targetBlockPosition.z)
+                    if (otherBlock.transform.position.x == targetBlockPosition.x && otherBlock.transform.position.z == targetBlockPosition.z)
                     {
                         //如果车下方（对应平面块）的高出该车所属方块[遮挡了该平面块]
-                        Block Checker2 = block2.GetComponent<Block>();
+                        Block otherBlocker = otherBlock.GetComponent<Block>();
                         // Only the first block in that column is examined; if it is already raised
                         // or has a player above it, nothing rises.
-                        if (!Checker.hasRisen && block2.transform.position.y < 0.5f && Checker2.canMove)//如果本次碰撞还没触发机关，且对应平面不处于高出状态
+                        if (!block.hasRisen && otherBlock.transform.position.y < 0.5f && otherBlocker.canMove)//如果本次碰撞还没触发机关，且对应平面不处于高出状态
                         {
                           
 
-                            float originalY = block2.transform.position.y;
-                            block2.transform.position = new Vector3(block2.transform.position.x, 0.5f, block2.transform.position.z);
-                            Checker.hasRisen = true;
-                            StartCoroutine(RecoverBlock(block2, originalY));
+                            float originalY = otherBlock.transform.position.y;
+                            otherBlock.transform.position = new Vector3(otherBlock.transform.position.x, 0.5f, otherBlock.transform.position.z);
+                            block.hasRisen = true;
+                            StartCoroutine(RecoverBlock(otherBlock, originalY));
                             // hasRisen is cleared again in the same call, so it never blocks a
                             // later trigger.
-                            Checker.hasRisen = false;
+                            block.hasRisen = false;
 
                             break;
                         }
@@ -152,8 +152,8 @@ public class CompPCB : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Block"))
         {
-            Block Checker = collision.gameObject.GetComponent<Block>();
-            Checker.canChange = true;
+            Block block = collision.gameObject.GetComponent<Block>();
+            block.canChange = true;
             // Leaving a block clears the blue mark by whitening it; shadow logic in CompGC can
             // darken it again next frame.
             collision.gameObject.GetComponent<Renderer>().material.color = Color.white;
